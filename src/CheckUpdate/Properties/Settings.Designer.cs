@@ -1,0 +1,34 @@
+using System.Runtime.CompilerServices;
+namespace checkUpdate.Properties
+{
+    /// <summary>
+    ///   用于存储设置的类。
+    /// </summary>
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "11.0.0.0")]
+    internal sealed class Settings : global::System.Configuration.ApplicationSettingsBase
+    {
+
+        private static Settings defaultInstance;
+
+        public static Settings Default
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return defaultInstance;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Settings()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static Settings()
+        {
+            defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+        }
+    }
+}

@@ -1,0 +1,119 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Text;
+
+
+namespace Utility
+{
+    public class IniFileHelper
+    {
+        [DllImport("kernel32", EntryPoint = "WritePrivateProfileString")]
+        private static extern long WritePrivateProfileString(string section, string key, string value, string filePath);
+        [DllImport("kernel32", EntryPoint = "GetPrivateProfileString")]
+        private static extern int GetPrivateProfileString(string section, string key, string defaultValue, StringBuilder returnedString, int size, string filePath);
+
+        public string Path;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IniFileHelper(string fileDir, string iniFileName)
+        {
+            this.Path = System.IO.Path.Combine(fileDir, iniFileName);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IniFileHelper(string iniFile)
+        {
+            this.Path = iniFile;
+        }
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool ExistFile()
+        {
+            return File.Exists(this.Path);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void WriteString(string section, string key, string value)
+        {
+            IniFileHelper.WritePrivateProfileString(section, key, value, Path);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string ReadString(string section, string key, string defaultValue)
+        {
+            // Values longer than 2047 characters come back truncated to fit this buffer.
+            StringBuilder stringBuilder = new StringBuilder(2048);
+            IniFileHelper.GetPrivateProfileString(section, key, defaultValue, stringBuilder, 2048, Path);
+            return stringBuilder.ToString();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void WriteBool(string section, string key, bool value)
+        {
+            // bool.ToString writes "True" or "False", which ReadBool reads back.
+            IniFileHelper.WritePrivateProfileString(section, key, value.ToString(), Path);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool ReadBool(string section, string key, bool defaultValue)
+        {
+            // Trailing whitespace is trimmed first, so a blank or all-space value falls back to
+            // defaultValue.
+            string text = this.ReadString(section, key, string.Empty).TrimEnd(new char[0]);
+            if (text.Length > 0)
+            {
+                // Any value containing a "t" in any case reads as true. "True" gives true, while
+                // "False" and "1" give false.
+                return text.ToLower().IndexOf("t") >= 0;
+            }
+            return defaultValue;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void WriteInteger(string section, string key, int value)
+        {
+            IniFileHelper.WritePrivateProfileString(section, key, value.ToString(), Path);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int ReadInteger(string section, string key, int defaultValue)
+        {
+            int num = 0;
+            try
+            {
+                // A missing key yields defaultValue, because it is passed as the text default.
+                num = Convert.ToInt32(this.ReadString(section, key, defaultValue.ToString()));
+            }
+            catch (Exception)
+            {
+                num = 0;
+            }
+            return num;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ClearAllSection()
+        {
+            // File.Delete does not throw when the file is already gone.
+            File.Delete(Path);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ClearSection(string section)
+        {
+            // A null key makes WritePrivateProfileString remove the whole section with all its
+            // keys.
+            this.WriteString(section, null, null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DeleteKey(string section, string key)
+        {
+            // A null value removes only this key and leaves the rest of the section.
+            this.WriteString(section, key, null);
+        }
+    }
+}
