@@ -97,7 +97,7 @@ namespace checkUpdate
     }
     string[] urlSplit = downloadUrl.Split ('_');
     foreach (string split in urlSplit)
-    {if (split.Contains ("s"))
+    {if (split.StartsWith ("s"))
     {serverVersion = split.Replace ("s", "").ToUpper ();
     serverVersion = serverVersion.Replace (".EXE", "");
     break;
