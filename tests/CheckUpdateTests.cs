@@ -107,9 +107,9 @@ namespace Tests
         [Fact]
         public void MainProgramMissing_SaysSoAndAsksNoNetwork()
         {
-            string stderr; int exitCode;
+            int exitCode;
             // Nothing listens at the proxy, so any request would end in the error dialog.
-            Assert.Equal(new[] { "检测更新 OK" }, Check(FreePort(), "Return", out stderr, out exitCode));
+            Assert.Equal(new[] { "检测更新 OK" }, Check(FreePort(), "Return", out _, out exitCode));
             Assert.Equal(0, exitCode);
         }
 
@@ -119,8 +119,7 @@ namespace Tests
         public void UpToDate_SaysSoAndDownloadsNothing(string version)
         {
             AddMainProgram();
-            string stderr; int exitCode;
-            Assert.Equal(new[] { "检测更新 OK" }, Check(StartSite(version), "Return", out stderr, out exitCode));
+            Assert.Equal(new[] { "检测更新 OK" }, Check(StartSite(version), "Return", out _, out _));
             Assert.False(File.Exists(Path.Combine(work, Setup)));
         }
 
@@ -140,8 +139,7 @@ namespace Tests
         public void NewerVersion_Cancel_DownloadsNothing()
         {
             AddMainProgram();
-            string stderr; int exitCode;
-            Assert.Equal(new[] { "检测更新 OK Cancel" }, Check(StartSite("65"), "Escape", out stderr, out exitCode));
+            Assert.Equal(new[] { "检测更新 OK Cancel" }, Check(StartSite("65"), "Escape", out _, out _));
             Assert.False(File.Exists(Path.Combine(work, Setup)));
         }
 
@@ -149,8 +147,8 @@ namespace Tests
         public void SiteUnreachable_ShowsTheErrorDialog()
         {
             AddMainProgram();
-            string stderr; int exitCode;
-            Assert.Equal(new[] { "错误 OK" }, Check(FreePort(), "Return", out stderr, out exitCode));
+            int exitCode;
+            Assert.Equal(new[] { "错误 OK" }, Check(FreePort(), "Return", out _, out exitCode));
             Assert.Equal(0, exitCode);
         }
     }
