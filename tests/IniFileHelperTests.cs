@@ -30,7 +30,7 @@ namespace Tests
             Assert.False(ini.ReadBool("Main", "Off", true));
             Assert.Equal(42, ini.ReadInteger("Other", "Count", 7));
             Assert.Equal(2047, ini.ReadString("Other", "Long", "").Length);
-            Assert.Equal(0, ini.ReadInteger("Main", "Name", 7));
+            Assert.Equal(7, ini.ReadInteger("Main", "Name", 7));
 
             Assert.Equal("none", ini.ReadString("Main", "Missing", "none"));
             Assert.True(ini.ReadBool("Missing", "On", true));

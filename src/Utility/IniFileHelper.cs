@@ -84,12 +84,13 @@ namespace Utility
             int num = 0;
             try
             {
-                // A missing key yields defaultValue, because it is passed as the text default.
+                // A missing key yields defaultValue, because it is passed as the text default; a
+                // value that is no integer yields it too.
                 num = Convert.ToInt32(this.ReadString(section, key, defaultValue.ToString()));
             }
             catch (Exception)
             {
-                num = 0;
+                num = defaultValue;
             }
             return num;
         }
