@@ -62,9 +62,11 @@ namespace checkUpdate
     request.CookieContainer = cookie;
     request.Accept = "text/html,application/xhtml+xml,application/xml,*/*";
     request.Method = "GET";
-    System.Net.WebResponse response = request.GetResponse ();
-    string result = new System.IO.StreamReader (response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
-    response.Close ();
+    string result;
+    using (System.Net.WebResponse response = request.GetResponse ())
+    using (System.IO.StreamReader reader = new System.IO.StreamReader (response.GetResponseStream(), Encoding.UTF8))
+    {result = reader.ReadToEnd();
+    }
     while (result.Length > 1)
     {int getCursor = result.IndexOf ("title");if (getCursor > 0 && getCursor < result.Length)
     {getCursor += 6;result = result.Substring (getCursor, result.Length - getCursor);int getKeyIndex=result.IndexOf (FileNameKeyWord);
