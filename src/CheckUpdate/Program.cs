@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using System.Runtime.CompilerServices;
 namespace checkUpdate
 {
     static class Program
@@ -8,7 +7,6 @@ namespace checkUpdate
         /// <summary>
         /// 应用程序的主入口点。
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [STAThread]
         static void Main()
         {

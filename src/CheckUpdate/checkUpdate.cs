@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using System.Runtime.CompilerServices;
 namespace checkUpdate
 {
     public class checkUpdate : Form
@@ -18,7 +17,6 @@ namespace checkUpdate
         public string FileName;
         public string FileNameKeyWord;
         private System.ComponentModel.IContainer components;
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public checkUpdate()
         {
     targetUrl = "http://down.360safe.com/360/inst.exe";
@@ -37,7 +35,6 @@ namespace checkUpdate
     }
     Environment.Exit(0);
     }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void getLocalVersion()
     {if (System.IO.File.Exists (FileName))
     {
@@ -53,7 +50,6 @@ namespace checkUpdate
     Environment.Exit(0);
     }
     }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void getDataFromUrl()
     {System.Net.CookieContainer cookie = new System.Net.CookieContainer ();
     System.Net.HttpWebRequest request = System.Net.WebRequest.Create (targetUrl) as System.Net.HttpWebRequest;
@@ -91,7 +87,6 @@ namespace checkUpdate
     }
     downloadUrl = result;
     }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void downloadInstall()
     {if (string.IsNullOrEmpty (downloadUrl))
     {MessageBox.Show ("已是最新版，不用更新", "检测更新", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -117,7 +112,6 @@ namespace checkUpdate
     {MessageBox.Show ("已是最新版，不用更新", "检测更新", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
     }
     }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))
@@ -126,7 +120,6 @@ namespace checkUpdate
             }
             base.Dispose(disposing);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(checkUpdate));

@@ -1,17 +1,14 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace UpdateChecker
 {
 	public class VersionInfo
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public VersionInfo()
 		{
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public VersionInfo(string downloadBaseUrl, int versionCode, string versionName, List<string> profileList, List<string> versionMsgList)
 		{
 			this.DownloadBaseUrl = downloadBaseUrl;
@@ -25,7 +22,6 @@ namespace UpdateChecker
 		/// Appends non-empty subdirectories in list order and keeps duplicates. Null lists and null
 		/// entries add nothing. Always returns 0.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int GetSubDirectory<T>(List<T> fileList, List<string> outStrList) where T : BaseFileInfo
 		{
 			if (fileList != null)
@@ -50,7 +46,6 @@ namespace UpdateChecker
 			return 0;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public List<string> GetSubDirectory()
 		{
 			List<string> list = new List<string>();
@@ -64,7 +59,6 @@ namespace UpdateChecker
 		/// Appends the target names of entries with no subdirectory and skips entries whose target
 		/// name is empty. Always returns 0; outStrList must not be null.
 		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int GetRootFile<T>(List<T> fileList, List<string> outStrList) where T : BaseFileInfo
 		{
 			if (fileList != null)
@@ -97,7 +91,6 @@ namespace UpdateChecker
 			return 0;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public List<string> GetRootFile()
 		{
 			List<string> list = new List<string>();

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Text;
 
@@ -16,32 +15,27 @@ namespace Utility
 
         public string Path;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public IniFileHelper(string fileDir, string iniFileName)
         {
             this.Path = System.IO.Path.Combine(fileDir, iniFileName);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public IniFileHelper(string iniFile)
         {
             this.Path = iniFile;
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool ExistFile()
         {
             return File.Exists(this.Path);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void WriteString(string section, string key, string value)
         {
             IniFileHelper.WritePrivateProfileString(section, key, value, Path);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string ReadString(string section, string key, string defaultValue)
         {
             // Values longer than 2047 characters come back truncated to fit this buffer.
@@ -50,14 +44,12 @@ namespace Utility
             return stringBuilder.ToString();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void WriteBool(string section, string key, bool value)
         {
             // bool.ToString writes "True" or "False", which ReadBool reads back.
             IniFileHelper.WritePrivateProfileString(section, key, value.ToString(), Path);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool ReadBool(string section, string key, bool defaultValue)
         {
             // Trailing whitespace is trimmed first, so a blank or all-space value falls back to
@@ -72,13 +64,11 @@ namespace Utility
             return defaultValue;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void WriteInteger(string section, string key, int value)
         {
             IniFileHelper.WritePrivateProfileString(section, key, value.ToString(), Path);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int ReadInteger(string section, string key, int defaultValue)
         {
             int num = 0;
@@ -95,14 +85,12 @@ namespace Utility
             return num;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ClearAllSection()
         {
             // File.Delete does not throw when the file is already gone.
             File.Delete(Path);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ClearSection(string section)
         {
             // A null key makes WritePrivateProfileString remove the whole section with all its
@@ -110,7 +98,6 @@ namespace Utility
             this.WriteString(section, null, null);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DeleteKey(string section, string key)
         {
             // A null value removes only this key and leaves the rest of the section.

@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 namespace checkUpdate.Properties
 {
     /// <summary>
@@ -13,19 +12,16 @@ namespace checkUpdate.Properties
 
         public static Settings Default
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return defaultInstance;
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Settings()
         {
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static Settings()
         {
             defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
