@@ -67,9 +67,9 @@ namespace checkUpdate
     {int getCursor = result.IndexOf ("title");if (getCursor > 0 && getCursor < result.Length)
     {getCursor += 6;result = result.Substring (getCursor, result.Length - getCursor);int getKeyIndex=result.IndexOf (FileNameKeyWord);
     if (getKeyIndex > 0 && getKeyIndex < 80)
-    {int intA12 = result.IndexOf ("title");
-    if (intA12 > 0 && intA12 < 80)
-    {intA12 = intA12 + 3;result = result.Remove (intA12, result.Length - intA12);result = "http://down.360safe.com/" + result;
+    {int nextTitleIndex = result.IndexOf ("title");
+    if (nextTitleIndex > 0 && nextTitleIndex < 80)
+    {nextTitleIndex = nextTitleIndex + 3;result = result.Remove (nextTitleIndex, result.Length - nextTitleIndex);result = "http://down.360safe.com/" + result;
     break;
     }
     else
