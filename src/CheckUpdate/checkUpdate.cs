@@ -38,9 +38,7 @@ namespace checkUpdate
         public void getLocalVersion()
     {if (System.IO.File.Exists (FileName))
     {
-    System.Diagnostics.FileVersionInfo FV;
-    FV = System.Diagnostics.FileVersionInfo.GetVersionInfo (FileName);
-    localVersion = FV.FileVersion;
+    localVersion = System.Diagnostics.FileVersionInfo.GetVersionInfo (FileName).FileVersion;
     localVersion = localVersion.Remove (localVersion.IndexOf ('.', localVersion.IndexOf ('.') + 1));
     localVersion = localVersion.Replace (".", "");
     }
