@@ -54,7 +54,7 @@ namespace Utility
         {
             // Trailing whitespace is trimmed first, so a blank or all-space value falls back to
             // defaultValue.
-            string text = this.ReadString(section, key, string.Empty).TrimEnd(new char[0]);
+            string text = this.ReadString(section, key, string.Empty).TrimEnd();
             if (text.Length > 0)
             {
                 // Any value containing a "t" in any case reads as true. "True" gives true, while
